@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace VmsCommandline
+{
+    public class MainForm : Form
+    {
+    }
+}
