@@ -1,0 +1,155 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Windows.Forms;
+using VmsCommandline;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace VcPop.Tests
+{
+    /// <summary>
+    /// Runs VcPop's Main with the given arguments on a UI thread of its own, as a command line
+    /// would, and reads its window from the test.
+    /// </summary>
+    internal sealed class ProgramWindow : IDisposable
+    {
+        private readonly Thread thread;
+        private Exception failure;
+
+        public ProgramWindow(params string[] args)
+        {
+            thread = new Thread(() =>
+            {
+                try
+                {
+                    WindowsFormsSynchronizationContext.AutoInstall = false;
+                    SynchronizationContext.SetSynchronizationContext(new ThreadContext());
+                    typeof(PopUpForm).Assembly.EntryPoint.Invoke(null, new object[] { args });
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                }
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            Wait(() => Application.OpenForms.Count > 0 || !thread.IsAlive, "the window");
+            Assert.True(thread.IsAlive, "Main ended: " + failure);
+            Form = Application.OpenForms[0];
+        }
+
+        public Form Form { get; }
+
+        public T Read<T>(Func<Form, T> read)
+        {
+            return (T)Form.Invoke(read, Form);
+        }
+
+        public Control Find(string name)
+        {
+            return Read(form => form.Controls.Find(name, true).Single());
+        }
+
+        /// <summary>
+        /// The log as the popup shows it.
+        /// </summary>
+        public string Log
+        {
+            get { return Read(form => form.Controls.OfType<Panel>().Single(panel => panel.GetType() == typeof(Panel)).Controls[0].Text); }
+        }
+
+        public void WaitFor(Func<Form, bool> condition, string what)
+        {
+            Wait(() => Read(condition), what);
+        }
+
+        public void WaitForLog(string text)
+        {
+            Wait(() => Log.Contains(text), "\"" + text + "\" in the log:\n" + Log);
+        }
+
+        public static void Wait(Func<bool> condition, string what)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(20), "Timed out waiting for " + what);
+                Thread.Sleep(100);
+            }
+        }
+
+        public void Dispose()
+        {
+            foreach (var form in Application.OpenForms.Cast<Form>().Reverse().ToArray())
+            {
+                form.BeginInvoke(new Action(form.Close));
+            }
+            Assert.True(thread.Join(TimeSpan.FromSeconds(20)), "Main did not return after the window closed");
+            Wait(() => Application.OpenForms.Count == 0, "the window to close");
+        }
+    }
+
+    /// <summary>
+    /// Mono's WindowsFormsSynchronizationContext posts to the first UI thread of the process, so
+    /// each run of the program gets one that posts to its own thread.
+    /// </summary>
+    internal sealed class ThreadContext : SynchronizationContext
+    {
+        private readonly Control control = new Control();
+
+        public ThreadContext()
+        {
+            control.CreateControl();
+        }
+
+        public override void Post(SendOrPostCallback callback, object state)
+        {
+            control.BeginInvoke(callback, state);
+        }
+    }
+
+    /// <summary>
+    /// The stand-in VMS server on a free port, with the user admin and the password secret.
+    /// </summary>
+    internal sealed class StandInServer : IDisposable
+    {
+        private readonly Process process;
+        private readonly StringWriter output = new StringWriter();
+
+        public StandInServer()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Port = ((IPEndPoint)listener.LocalEndpoint).Port.ToString();
+            listener.Stop();
+            var server = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VmsServer.exe");
+            process = Process.Start(new ProcessStartInfo("mono", "\"" + server + "\" " + Port + " admin secret")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+            });
+            process.OutputDataReceived += (sender, e) => { lock (output) output.WriteLine(e.Data); };
+            process.BeginOutputReadLine();
+            ProgramWindow.Wait(() => Output.Contains("listening"), "the stand-in server");
+        }
+
+        public string Port { get; }
+
+        public string Output
+        {
+            get { lock (output) return output.ToString(); }
+        }
+
+        public void Dispose()
+        {
+            process.Kill();
+            process.WaitForExit();
+        }
+    }
+}
