@@ -86,9 +86,12 @@ namespace VcPop.Tests
 
         public void Dispose()
         {
-            foreach (var form in Application.OpenForms.Cast<Form>().Reverse().ToArray())
+            // The newest window first, so that a message box closes before the popup under it.
+            while (thread.IsAlive && Application.OpenForms.Count > 0)
             {
+                var form = Application.OpenForms[Application.OpenForms.Count - 1];
                 form.BeginInvoke(new Action(form.Close));
+                Wait(() => !thread.IsAlive || !Application.OpenForms.Cast<Form>().Contains(form), "the window to close");
             }
             Assert.True(thread.Join(TimeSpan.FromSeconds(20)), "Main did not return after the window closed");
             Wait(() => Application.OpenForms.Count == 0, "the window to close");
