@@ -71,8 +71,7 @@ namespace VmsCommandline
             this.BringToFront();
             SystemSounds.Beep.Play();
             alertLabel.Text = alertMessage;
-            // Playback buttons stay disabled until VideoSourceStateUpdated reports an archive
-            // source.
+            // Playback buttons stay disabled until VideoSourceStateUpdated reports video.
             rewindButton.Enabled = false;
             previousFrameButton.Enabled = false;
             playPauseButton.Enabled = false;
@@ -225,9 +224,9 @@ namespace VmsCommandline
         private void VideoSourceStateUpdated(object sender, VideoSourceStateUpdatedEventArgs e)
         {
             _sourceType = e.Type;
-            // Playback buttons are enabled only while the source reports archive video; in every
-            // other state they are disabled.
-            if (_sourceType == SourceType.Archive)
+            // Playback buttons are enabled while the source reports video, live or archive, and
+            // disabled for SourceType.None.
+            if (_sourceType != SourceType.None)
             {
                 this.rewindButton.Enabled = true;
                 this.previousFrameButton.Enabled = true;

@@ -80,11 +80,13 @@ namespace VmsCommandline
         [STAThread]
         static void Main(string[] args)
         {
-            // Only StreamLive and Sample are mapped. Any parse error, including an unknown verb,
-            // opens the usage window.
-            CommandLine.Parser.Default.ParseArguments<StreamLiveOptions, SampleOptions>(args)
+            // Any parse error, including an unknown verb, opens the usage window.
+            CommandLine.Parser.Default.ParseArguments<StreamLiveOptions, StreamArchiveOptions, SampleOptions>(args)
               .MapResult(
-                (StreamLiveOptions opts) => RunPopUpLive(opts),
+                (StreamLiveOptions opts) => RunPopUpLive(opts, true),
+                (StreamArchiveOptions opts) => RunPopUpLive(new StreamLiveOptions { host = opts.host, port = opts.port,
+                    username = opts.username, password = opts.password, channel = opts.channel, secure = opts.secure,
+                    alertMessage = opts.alertMessage }, false),
                 (SampleOptions opts) => RunSample(opts),
                 errs => ShowUsage(errs));
 
@@ -111,10 +113,9 @@ namespace VmsCommandline
             return 0;
         }
 
-        static int RunPopUpLive(StreamLiveOptions opts)
+        static int RunPopUpLive(StreamLiveOptions opts, bool isLive)
         {
             bool alert = false;
-            bool isLive = true;
 
             // set default values
             if(opts.host==null)
@@ -137,7 +138,7 @@ namespace VmsCommandline
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
 
-            // The popup is always started as live from this path.
+            // isLive false opens the archive popup, with the playback buttons.
             var m = new PopUpForm(alert, isLive);
 
             m.host = opts.host;

@@ -86,12 +86,15 @@ namespace VcPop.Tests
 
         public void Dispose()
         {
-            // The newest window first, so that a message box closes before the popup under it.
+            // The newest window first, so that a message box closes before the popup under it,
+            // and only after its modal loop has ended, as a person would: a Close handled inside
+            // that loop would end it in place of Application.Run.
             while (thread.IsAlive && Application.OpenForms.Count > 0)
             {
                 var form = Application.OpenForms[Application.OpenForms.Count - 1];
                 form.BeginInvoke(new Action(form.Close));
                 Wait(() => !thread.IsAlive || !Application.OpenForms.Cast<Form>().Contains(form), "the window to close");
+                Thread.Sleep(500);
             }
             Assert.True(thread.Join(TimeSpan.FromSeconds(20)), "Main did not return after the window closed");
             Wait(() => Application.OpenForms.Count == 0, "the window to close");

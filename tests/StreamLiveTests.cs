@@ -31,6 +31,7 @@ namespace VcPop.Tests
                 Assert.Equal(Color.Red, window.Find("_liveLabel").ForeColor);
                 Assert.Equal("PLAY", window.Find("_statusLabel").Text);
                 Assert.Contains(window.Form.Controls.OfType<Label>(), label => label.Text == "Door forced");
+                Assert.DoesNotContain(((PopUpForm)window.Form).PlayBackButtons, window.Form.Controls.Cast<Control>());
             }
         }
 

@@ -1,4 +1,5 @@
 // Stand-in for the VMS maker's client SDK (Vms.Client): a camera channel of the VMS server.
+using System.Globalization;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -17,6 +18,12 @@ namespace Vms.Client
         Task AutoFocusAsync();
 
         Task AutoIrisAsync();
+
+        /// <summary>
+        /// Zooms in (speed above 0) or out (below 0) until a speed of 0 stops it; 1 is the
+        /// fastest.
+        /// </summary>
+        Task ZoomAsync(float speed);
     }
 
     public interface IBookmark
@@ -61,9 +68,14 @@ namespace Vms.Client
             return SendCommandAsync("autoiris");
         }
 
-        private async Task SendCommandAsync(string command)
+        public Task ZoomAsync(float speed)
         {
-            (await client.SendAsync(HttpMethod.Post, command + "?channel=" + System.Uri.EscapeDataString(Id)).ConfigureAwait(false)).Dispose();
+            return SendCommandAsync("zoom", "&speed=" + speed.ToString(CultureInfo.InvariantCulture));
+        }
+
+        private async Task SendCommandAsync(string command, string arguments = "")
+        {
+            (await client.SendAsync(HttpMethod.Post, command + "?channel=" + System.Uri.EscapeDataString(Id) + arguments).ConfigureAwait(false)).Dispose();
         }
     }
 }

@@ -85,7 +85,6 @@ namespace Vms.Client
         private DateTime time;
         private DateTime frameTime;
         private int speed;
-        private bool paused;
         private IEnumerable<Range> boundaries;
 
         public VideoSource(VmsClient client, Channel channel)
@@ -129,17 +128,19 @@ namespace Vms.Client
         {
             lock (sync)
             {
-                paused = true;
+                generation++;
                 time = frameTime;
             }
         }
 
         public void Resume()
         {
+            int current;
             lock (sync)
             {
-                paused = false;
+                current = ++generation;
             }
+            Task.Run(() => RunAsync(current));
         }
 
         public void NextFrame()
@@ -161,7 +162,6 @@ namespace Vms.Client
                 this.type = type;
                 this.time = time;
                 this.speed = speed;
-                paused = false;
             }
             Task.Run(() => RunAsync(current));
         }
@@ -187,7 +187,7 @@ namespace Vms.Client
         {
             while (!client.IsTerminated)
             {
-                string query = null;
+                string query;
                 SourceType queried;
                 lock (sync)
                 {
@@ -196,19 +196,13 @@ namespace Vms.Client
                         return;
                     }
                     queried = type;
-                    if (!paused)
+                    query = Query();
+                    if (type == SourceType.Archive)
                     {
-                        query = Query();
-                        if (type == SourceType.Archive)
-                        {
-                            time += TimeSpan.FromTicks(TimeSpan.TicksPerMillisecond * FetchInterval * speed);
-                        }
+                        time += TimeSpan.FromTicks(TimeSpan.TicksPerMillisecond * FetchInterval * speed);
                     }
                 }
-                if (query != null)
-                {
-                    await FetchAsync(query, queried, current).ConfigureAwait(false);
-                }
+                await FetchAsync(query, queried, current).ConfigureAwait(false);
                 await Task.Delay(FetchInterval).ConfigureAwait(false);
             }
         }

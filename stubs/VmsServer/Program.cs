@@ -1,6 +1,6 @@
 // Stand-in for the VMS server and its cameras: serves the channels of channels.txt over HTTP on
 // 127.0.0.1 to one user, draws each camera's picture (its title and the frame's time), has
-// recorded every channel since it started, and prints the commands it gets.
+// recorded every channel since it started, zooms, and prints the commands it gets.
 // Usage: VmsServer.exe PORT USER [PASSWORD] [CHANNELS_FILE]
 using System;
 using System.Drawing;
@@ -19,6 +19,23 @@ namespace VmsServer
         public string Id;
         public string Title;
         public Color Background;
+        public double Zoom = 1;
+        public double ZoomSpeed;
+        public DateTime ZoomChanged;
+
+        /// <summary>
+        /// The zoom doubles (or halves) each second at speed 1 (or -1), between 1 and 4.
+        /// </summary>
+        public double UpdateZoom()
+        {
+            lock (this)
+            {
+                var now = DateTime.UtcNow;
+                Zoom = Math.Max(1, Math.Min(4, Zoom * Math.Pow(2, ZoomSpeed * (now - ZoomChanged).TotalSeconds)));
+                ZoomChanged = now;
+                return Zoom;
+            }
+        }
     }
 
     internal static class Program
@@ -83,6 +100,15 @@ namespace VmsServer
                     response.AddHeader("X-Recorded-To", now.ToString("o", CultureInfo.InvariantCulture));
                     Write(response, "image/png", Draw(camera, time));
                 }
+                else if (request.Url.AbsolutePath == "/zoom")
+                {
+                    lock (camera)
+                    {
+                        camera.UpdateZoom();
+                        camera.ZoomSpeed = double.Parse(request.QueryString["speed"], CultureInfo.InvariantCulture);
+                    }
+                    Console.WriteLine("zoom on channel {0} ({1}) at speed {2}", camera.Id, camera.Title, camera.ZoomSpeed);
+                }
                 else if (request.Url.AbsolutePath == "/autofocus" || request.Url.AbsolutePath == "/autoiris")
                 {
                     Console.WriteLine("{0} on channel {1} ({2})", request.Url.AbsolutePath.Substring(1), camera.Id, camera.Title);
@@ -118,6 +144,10 @@ namespace VmsServer
             {
                 var center = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center };
                 graphics.Clear(camera.Background);
+                var zoom = (float)camera.UpdateZoom();
+                graphics.TranslateTransform(320, 240);
+                graphics.ScaleTransform(zoom, zoom);
+                graphics.TranslateTransform(-320, -240);
                 graphics.DrawString(camera.Title, titleFont, Brushes.White, new RectangleF(0, 0, 640, 320), center);
                 graphics.DrawString(time.ToLocalTime().ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture), timeFont, Brushes.White, new RectangleF(0, 320, 640, 100), center);
                 bitmap.Save(stream, ImageFormat.Png);
