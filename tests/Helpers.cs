@@ -22,6 +22,15 @@ namespace VcPop.Tests
         private readonly Thread thread;
         private Exception failure;
 
+        /// <summary>
+        /// Each popup's beep holds a pool thread while Mono finds no sound card; the popups of
+        /// the earlier tests would leave too few for the client of the next one.
+        /// </summary>
+        static ProgramWindow()
+        {
+            ThreadPool.SetMinThreads(16, 16);
+        }
+
         public ProgramWindow(params string[] args)
         {
             thread = new Thread(() =>
@@ -139,9 +148,12 @@ namespace VcPop.Tests
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
+                RedirectStandardError = true,
             });
             process.OutputDataReceived += (sender, e) => { lock (output) output.WriteLine(e.Data); };
+            process.ErrorDataReceived += (sender, e) => { lock (output) output.WriteLine(e.Data); };
             process.BeginOutputReadLine();
+            process.BeginErrorReadLine();
             ProgramWindow.Wait(() => Output.Contains("listening"), "the stand-in server");
         }
 
@@ -154,6 +166,7 @@ namespace VcPop.Tests
 
         public void Dispose()
         {
+            Assert.False(process.HasExited, "The stand-in server ended:\n" + Output);
             process.Kill();
             process.WaitForExit();
         }

@@ -2,6 +2,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Vms.Controls;
 using VmsCommandline;
 using Xunit;
 
@@ -42,6 +43,21 @@ namespace VcPop.Tests
             using (var window = StreamLive(server, "wrong", "1"))
             {
                 window.WaitForLog("Disconnected - (401 Unauthorized)");
+            }
+        }
+
+        [Fact]
+        public void LosingTheServerReleasesTheClient()
+        {
+            var server = new StandInServer();
+            using (var window = StreamLive(server, "secret", "1"))
+            {
+                var presenter = (VideoPresenter)window.Find("_videoPresenter");
+                window.WaitFor(form => presenter.VideoSource != null, "the video");
+
+                server.Dispose();
+
+                window.WaitFor(form => presenter.VideoSource == null, "the client to be released");
             }
         }
 

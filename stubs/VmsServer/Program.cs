@@ -41,6 +41,7 @@ namespace VmsServer
     internal static class Program
     {
         private static readonly Color[] Backgrounds = { Color.DarkSlateBlue, Color.DarkGreen, Color.DarkRed, Color.DarkOliveGreen, Color.Teal };
+        private static readonly object drawing = new object();
         private static readonly DateTime Started = Whole(DateTime.UtcNow);
         private static string[] lines;
         private static Camera[] cameras;
@@ -134,8 +135,12 @@ namespace VmsServer
             return new DateTime(time.Ticks - time.Ticks % TimeSpan.TicksPerSecond, DateTimeKind.Utc);
         }
 
+        /// <summary>
+        /// One frame at a time: libgdiplus does not draw text on several threads at once.
+        /// </summary>
         private static byte[] Draw(Camera camera, DateTime time)
         {
+            lock (drawing)
             using (var bitmap = new Bitmap(640, 480))
             using (var graphics = Graphics.FromImage(bitmap))
             using (var titleFont = new Font(FontFamily.GenericSansSerif, 36, FontStyle.Bold))
