@@ -118,13 +118,14 @@ namespace VmsServer
                 {
                     response.StatusCode = 404;
                 }
+                response.Close();
             }
             catch (Exception ex)
             {
+                // Also a client that left before its answer; the connection is dropped.
                 Console.WriteLine("{0} {1}: {2}", request.HttpMethod, request.Url, ex.Message);
-                response.StatusCode = 500;
+                response.Abort();
             }
-            response.Close();
         }
 
         /// <summary>
