@@ -53,7 +53,7 @@ namespace VmsServer
             authorization = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(args[1] + ":" + (args.Length > 2 ? args[2] : "")));
             var file = args.Length > 3 ? args[3] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "channels.txt");
             lines = File.ReadAllLines(file).Where(line => line.Trim().Length > 0 && !line.StartsWith("#")).ToArray();
-            cameras = lines.Select((line, i) => line.Split('|'))
+            cameras = lines.Select(line => line.Split('|'))
                 .Select((fields, i) => new Camera { Id = fields[0], Title = fields[1], Background = Backgrounds[i % Backgrounds.Length] })
                 .ToArray();
 
