@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
-using System.Linq;
 using System.Windows.Forms;
 using Vms.Client;
 using Vms.Controls;
@@ -89,15 +88,7 @@ namespace VmsCommandline
 
         private void Client_ChannelsUpdated(object sender, ChannelsUpdatedEventArgs e)
         {
-            vmsChannels.RaiseListChangedEvents = false;
-            vmsChannels.Clear();
-            foreach (IChannel channel in e.Values.Values
-                                             .OrderBy(x => x.Title))
-            {
-                vmsChannels.Add(channel);
-            }
-            vmsChannels.RaiseListChangedEvents = true;
-            vmsChannels.ResetBindings();
+            Helpers.LoadChannels(vmsChannels, e.Values.Values);
         }
 
         private void channelList_SelectedIndexChanged(object sender, EventArgs e)

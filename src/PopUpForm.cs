@@ -274,19 +274,8 @@ namespace VmsCommandline
         private void Client_ChannelsUpdated(object sender, ChannelsUpdatedEventArgs e)
         {
             IVmsClient vmsClient = (IVmsClient)sender;
-            // Suppresses a change notification per item while the list is rebuilt; ResetBindings
-            // then raises a single reset.
-            vmsChannels.RaiseListChangedEvents = false;
-            vmsChannels.Clear();
-            // Channels are sorted by Title, so channelNum is a position in this title-sorted list,
-            // not a channel Id.
-            foreach (IChannel channel in e.Values.Values
-                                             .OrderBy(x => x.Title))
-            {
-                vmsChannels.Add(channel);
-            }
-            vmsChannels.RaiseListChangedEvents = true;
-            vmsChannels.ResetBindings();            
+            // channelNum is a position in this title-sorted list, not a channel Id.
+            Helpers.LoadChannels(vmsChannels, e.Values.Values);
             this.log.AddToLog(string.Format("Server responded with {0} channels.", vmsChannels.Count), Color.White);
             for (int i = 0; i < vmsChannels.Count; i++)
             {
