@@ -148,7 +148,7 @@ namespace VmsCommandline
 
                 _speed = speed;
                 Start(isMain, time);
-                UpdateStatus(Status.Playing);
+                UpdateStatus(speed < 0 ? Status.Rewinding : speed > 1 ? Status.FastForwarding : Status.Playing);
             }
         }
 
@@ -204,7 +204,7 @@ namespace VmsCommandline
             if (hasVideoSource && _status == Status.Paused)
             {
                 _videoSource.Resume();
-                UpdateStatus(Status.Playing);
+                UpdateStatus(_speed < 0 ? Status.Rewinding : _speed > 1 ? Status.FastForwarding : Status.Playing);
             }
         }
 
@@ -243,10 +243,9 @@ namespace VmsCommandline
                     _sourceType = e.Type;
                 }
 
-                _snapshotButton.Enabled = e.Type != SourceType.None;
-
                 _liveLabel.BeginInvoke(new Action<SourceType>(type =>
                 {
+                    _snapshotButton.Enabled = type != SourceType.None;
                     _liveLabel.Visible = type != SourceType.None;
                     // The LIVE label is hidden for SourceType.None, red for live and gray for
                     // archive.
@@ -264,7 +263,7 @@ namespace VmsCommandline
 
             if (shouldUpdateOverlay)
             {
-                Invalidate();
+                BeginInvoke(new Action(Invalidate));
             }
         }
 
@@ -309,6 +308,7 @@ namespace VmsCommandline
                     j++;
                 }
             }
+            stringFormat.Dispose();
 
             // Draw boundaries
             {

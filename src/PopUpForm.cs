@@ -153,10 +153,12 @@ namespace VmsCommandline
         }
 
         /// <summary>
-        /// Releases the client when the form is disposed, if Disconnect has not already done so.
+        /// Stops the log timer when the form is disposed, and releases the client if Disconnect has
+        /// not already done so.
         /// </summary>
         private void PopUpForm_Disposed(object sender, EventArgs e)
         {
+            MyTimer?.Dispose();
             if (vmsClient != null) Disconnect();
         }
 
@@ -223,6 +225,12 @@ namespace VmsCommandline
 
         private void VideoSourceStateUpdated(object sender, VideoSourceStateUpdatedEventArgs e)
         {
+            // The source reports from its own thread, so the buttons are set on the form's thread.
+            if (InvokeRequired)
+            {
+                BeginInvoke(new EventHandler<VideoSourceStateUpdatedEventArgs>(VideoSourceStateUpdated), sender, e);
+                return;
+            }
             _sourceType = e.Type;
             // Playback buttons are enabled while the source reports video, live or archive, and
             // disabled for SourceType.None.

@@ -153,8 +153,9 @@ namespace VmsCommandline
                 // send notification
                 SelectedValueEventArgs args = new SelectedValueEventArgs();
                 args.Value = selectedValue;
-                // Equal limits give 0 instead of dividing by zero.
-                args.NormalisedValue = (_maxValue - _minValue == 0) ? 0 : 2f * selectedValue / (_maxValue - _minValue);
+                // Equal limits give 0 instead of dividing by zero. The value is taken from the
+                // midpoint that the thumb rests on, so the rest gives 0.
+                args.NormalisedValue = (_maxValue - _minValue == 0) ? 0 : 2f * (selectedValue - (_maxValue + _minValue) / 2) / (_maxValue - _minValue);
 
                 OnSelectedValueChanged(args);
             }

@@ -24,11 +24,13 @@ namespace VcPop.Tests
 
         /// <summary>
         /// Each popup's beep holds a pool thread while Mono finds no sound card; the popups of
-        /// the earlier tests would leave too few for the client of the next one.
+        /// the earlier tests would leave too few for the client of the next one. A control that
+        /// is used from another thread than its own throws, as under a debugger.
         /// </summary>
         static ProgramWindow()
         {
             ThreadPool.SetMinThreads(16, 16);
+            Control.CheckForIllegalCrossThreadCalls = true;
         }
 
         public ProgramWindow(params string[] args)

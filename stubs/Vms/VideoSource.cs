@@ -22,8 +22,8 @@ namespace Vms.Client
     public interface IVideoSource
     {
         /// <summary>
-        /// Raised after each frame with its time, type and the recorded ranges; Stop raises it with
-        /// SourceType.None.
+        /// Raised after each frame, from the thread that fetched it, with the frame's time, type and
+        /// the recorded ranges; Stop raises it with SourceType.None.
         /// </summary>
         event EventHandler<VideoSourceStateUpdatedEventArgs> VideoSourceStateUpdated;
 
@@ -247,29 +247,26 @@ namespace Vms.Client
                 return;
             }
 
-            client.Post(() =>
+            lock (sync)
             {
-                lock (sync)
+                if (current != generation || client.IsTerminated)
                 {
-                    if (current != generation)
-                    {
-                        return;
-                    }
-                    frameTime = shown;
-                    // Playback that runs past either end of the recording waits there.
-                    if (time < from)
-                    {
-                        time = from;
-                    }
-                    else if (time > to)
-                    {
-                        time = to;
-                    }
-                    boundaries = new[] { new Range(from, to) };
+                    return;
                 }
-                FrameReceived?.Invoke(this, new FrameEventArgs(frame));
-                VideoSourceStateUpdated?.Invoke(this, new VideoSourceStateUpdatedEventArgs(shown, queried, boundaries));
-            });
+                frameTime = shown;
+                // Playback that runs past either end of the recording waits there.
+                if (time < from)
+                {
+                    time = from;
+                }
+                else if (time > to)
+                {
+                    time = to;
+                }
+                boundaries = new[] { new Range(from, to) };
+            }
+            client.Post(() => FrameReceived?.Invoke(this, new FrameEventArgs(frame)));
+            VideoSourceStateUpdated?.Invoke(this, new VideoSourceStateUpdatedEventArgs(shown, queried, boundaries));
         }
 
         private static DateTime Header(HttpResponseMessage response, string name)
