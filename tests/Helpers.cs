@@ -50,7 +50,8 @@ namespace VcPop.Tests
             });
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
-            Wait(() => Application.OpenForms.Count > 0 || !thread.IsAlive, "the window");
+            // Mono lists a window before it knows its thread, and until then Invoke runs the call here.
+            Wait(() => (Application.OpenForms.Count > 0 && Application.OpenForms[0].InvokeRequired) || !thread.IsAlive, "the window");
             Assert.True(thread.IsAlive, "Main ended: " + failure);
             Form = Application.OpenForms[0];
         }
