@@ -1,5 +1,4 @@
 using System; 
-using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
 using Vms.Client;
@@ -281,7 +280,6 @@ namespace VmsCommandline
 
         private void Client_ChannelsUpdated(object sender, ChannelsUpdatedEventArgs e)
         {
-            IVmsClient vmsClient = (IVmsClient)sender;
             // channelNum is a position in this title-sorted list, not a channel Id.
             Helpers.LoadChannels(vmsChannels, e.Values.Values);
             this.log.AddToLog(string.Format("Server responded with {0} channels.", vmsChannels.Count), Color.White);
@@ -442,13 +440,13 @@ namespace VmsCommandline
             {
                 await Task.Delay(1);
                 //___ Equilateral wave function ________
-                double pos = ((double)Math.Abs((sw.ElapsedMilliseconds % CycleTime_ms) - halfCycle)) / (double)halfCycle;
+                double pos = Math.Abs((sw.ElapsedMilliseconds % CycleTime_ms) - halfCycle) / (double)halfCycle;
                 // Because pos stays in [0,1], each channel stays between the c1 and c2 values, so
                 // FromArgb gets 0..255. From the background (40,42,54) to red at pos 0.5: r = 108
                 // + 40 = 148, g = -21 + 42 = 21, b = -27 + 54 = 27.
-                int r = (short)(Math.Round((double)((c2.R - c1.R) * pos), 0)) + c1.R;
-                int g = (short)(Math.Round((double)((c2.G - c1.G) * pos), 0)) + c1.G;
-                int b = (short)(Math.Round((double)((c2.B - c1.B) * pos), 0)) + c1.B;
+                int r = (short)Math.Round((c2.R - c1.R) * pos, 0) + c1.R;
+                int g = (short)Math.Round((c2.G - c1.G) * pos, 0) + c1.G;
+                int b = (short)Math.Round((c2.B - c1.B) * pos, 0) + c1.B;
                 Color c = Color.FromArgb(r, g, b);
                 if (BkClr == true) ctrl.BackColor = c; else ctrl.ForeColor = c;
                 
@@ -517,7 +515,7 @@ namespace VmsCommandline
                 alertLabel.Location = new Point((window_width - alertLabel.Width) / 2, padding);                
                 alertLabel.Text = alertMessage;
                 alertLabel.ForeColor = Color.Red;
-                alertLabel.Font = new Font("Arial", 16, alertLabel.Font.Style | FontStyle.Bold); ;
+                alertLabel.Font = new Font("Arial", 16, alertLabel.Font.Style | FontStyle.Bold);
                 alertLabel.BackColor = backGroundColor;
                 tabOffset = padding + alertLabel.Size.Height + padding;
             }
@@ -528,11 +526,11 @@ namespace VmsCommandline
             richTextPad.BackColor = backGroundColor;
             if (alertMode)
             {
-                richTextPad.Padding = new Padding(0 + padding, 0, 0 + padding, 0 + padding);
+                richTextPad.Padding = new Padding(padding, 0, padding, padding);
             }
             else
             {
-                richTextPad.Padding = new Padding(0 + padding, 0 + padding, 0 + padding, 0 + padding);
+                richTextPad.Padding = new Padding(padding, padding, padding, padding);
             }            
             richText.BackColor = backGroundColor;
             richText.ForeColor = fontColor;
