@@ -17,7 +17,7 @@ namespace VmsCommandline
         private PlaybackControl _playbackControl;
         private VideoPresenter _videoPresenter;
         private bool isVideoPlaying;
-        private Timer MyTimer;
+        private Timer logTimer;
         private SourceType _sourceType;
         private readonly BindingList<IChannel> vmsChannels = new BindingList<IChannel>();
         private IChannel channel;
@@ -61,11 +61,11 @@ namespace VmsCommandline
 
         private void PopUpForm_Load(object sender, EventArgs e)
         {
-            MyTimer = new Timer();
-            MyTimer.Interval = 200;
-            MyTimer.Enabled = true;
-            MyTimer.Tick += new EventHandler(timer_tick);
-            MyTimer.Start();
+            logTimer = new Timer();
+            logTimer.Interval = 200;
+            logTimer.Enabled = true;
+            logTimer.Tick += new EventHandler(logTimer_Tick);
+            logTimer.Start();
             this.WindowState = FormWindowState.Normal;
             this.BringToFront();
             SystemSounds.Beep.Play();
@@ -79,7 +79,7 @@ namespace VmsCommandline
             log.AddToLog("VcPop has started.");
         }
 
-        private void timer_tick(object myObject, EventArgs myEventArgs)
+        private void logTimer_Tick(object sender, EventArgs e)
         {
             // Re-renders the whole log as RTF every 200 ms and keeps the newest line in view.
             richText.Rtf = log.GetLogAsRichText(true);
@@ -157,7 +157,7 @@ namespace VmsCommandline
         /// </summary>
         private void PopUpForm_Disposed(object sender, EventArgs e)
         {
-            MyTimer?.Dispose();
+            logTimer?.Dispose();
             if (vmsClient != null) Disconnect();
         }
 
@@ -604,7 +604,7 @@ namespace VmsCommandline
             this.ChannelButtons.ForeColor = this.fontColor;
             this.ChannelButtons.BackColor = Color.Black;
             this.ChannelButtons.Size = new Size(113, 40);
-            this.ChannelButtons.Name = "Playback Buttons";
+            this.ChannelButtons.Name = "Channel Buttons";
             this.ChannelButtons.FlowDirection = FlowDirection.LeftToRight;
             this.ChannelButtons.Anchor = AnchorStyles.None;
             this.ChannelButtons.WrapContents = false;

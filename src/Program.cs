@@ -139,19 +139,19 @@ namespace VmsCommandline
             Application.SetCompatibleTextRenderingDefault(false);
 
             // isLive false opens the archive popup, with the playback buttons.
-            var m = new PopUpForm(alert, isLive);
+            var popUpForm = new PopUpForm(alert, isLive);
 
-            m.host = opts.host;
-            m.port = opts.port;
-            m.username = opts.username;
-            m.password = opts.password;
-            m.channelNum = opts.channel;
+            popUpForm.host = opts.host;
+            popUpForm.port = opts.port;
+            popUpForm.username = opts.username;
+            popUpForm.password = opts.password;
+            popUpForm.channelNum = opts.channel;
             // Only the exact string "1" enables HTTPS. Any other value means plain HTTP.
             if (opts.secure == "1")
-                m.useHttps = true;
-            m.alertMessage = opts.alertMessage;
+                popUpForm.useHttps = true;
+            popUpForm.alertMessage = opts.alertMessage;
 
-            Application.Run(m);
+            Application.Run(popUpForm);
             return 0;
         }
 
