@@ -61,8 +61,7 @@ namespace VmsCommandline
 
             set
             {
-                var channelChanged = value != _channel;
-                if (channelChanged)
+                if (value != _channel)
                 {
                     _channel = value;
                 }
@@ -80,8 +79,7 @@ namespace VmsCommandline
             {
                 // The handler is removed from the old source so that a replaced source no longer
                 // drives this control.
-                var hasPreviousVideoSource = _videoSource != null;
-                if (hasPreviousVideoSource)
+                if (_videoSource != null)
                 {
                     _videoSource.VideoSourceStateUpdated -= VideoSourceStateUpdated;
                 }
@@ -106,8 +104,7 @@ namespace VmsCommandline
             {
                 // The old presenter is detached before the swap. The new one must be non-null
                 // because it is used at once.
-                var presenterChanged = value != _videoPresenter;
-                if (presenterChanged)
+                if (value != _videoPresenter)
                 {
                     if (_videoPresenter != null)
                     {
@@ -127,8 +124,7 @@ namespace VmsCommandline
 
         public void Play(bool isMain)
         {
-            var hasVideoSource = _videoSource != null;
-            if (hasVideoSource)
+            if (_videoSource != null)
             {
                 // Stop ends any running session first, and live playback always runs at speed 1.
                 Stop();
@@ -141,8 +137,7 @@ namespace VmsCommandline
 
         public void Play(bool isMain, DateTime time, int speed)
         {
-            var hasVideoSource = _videoSource != null;
-            if (hasVideoSource)
+            if (_videoSource != null)
             {
                 Stop();
 
@@ -160,9 +155,8 @@ namespace VmsCommandline
 
         public void Next()
         {
-            var hasVideoSource = _videoSource != null;
             // Frame stepping only works while paused.
-            if (hasVideoSource && _status == Status.Paused)
+            if (_videoSource != null && _status == Status.Paused)
             {
                 _videoSource.NextFrame();
             }
@@ -170,8 +164,7 @@ namespace VmsCommandline
 
         public void Previous()
         {
-            var hasVideoSource = _videoSource != null;
-            if (hasVideoSource && _status == Status.Paused)
+            if (_videoSource != null && _status == Status.Paused)
             {
                 _videoSource.PreviousFrame();
             }
@@ -179,8 +172,7 @@ namespace VmsCommandline
         
         public void Stop()
         {
-            var hasVideoSource = _videoSource != null;
-            if (hasVideoSource)
+            if (_videoSource != null)
             {
                 _videoSource.Stop();
             }
@@ -190,8 +182,7 @@ namespace VmsCommandline
 
         public void Pause()
         {
-            var hasVideoSource = _videoSource != null;
-            if (hasVideoSource)
+            if (_videoSource != null)
             {
                 _videoSource.Pause();
                 UpdateStatus(Status.Paused);
@@ -200,8 +191,7 @@ namespace VmsCommandline
 
         public void Resume()
         {
-            var hasVideoSource = _videoSource != null;
-            if (hasVideoSource && _status == Status.Paused)
+            if (_videoSource != null && _status == Status.Paused)
             {
                 _videoSource.Resume();
                 UpdateStatus(_speed < 0 ? Status.Rewinding : _speed > 1 ? Status.FastForwarding : Status.Playing);
@@ -430,8 +420,7 @@ namespace VmsCommandline
         {
             // Setting the same status does nothing, so labels and repaint change only on a real
             // transition.
-            var statusChanged = status != _status;
-            if (!statusChanged)
+            if (status == _status)
             {
                 return;
             }

@@ -290,8 +290,7 @@ namespace VmsCommandline
             // Starts video only on the first channel list; later updates only refresh the list.
             if (!this.isVideoPlaying)
             {
-                bool start = this.startMainVideo();
-                if (!start)
+                if (!this.startMainVideo())
                 {
                     this.log.AddToLog("Failed to start live video stream on: " + this.channelNum);                                 
                 }

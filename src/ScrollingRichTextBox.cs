@@ -15,7 +15,7 @@ namespace VmsCommandline
         public void ScrollToBottom()
         {
             // WM_VSCROLL with SB_BOTTOM jumps the view to the last line, wherever the caret is.
-            SendMessage(Handle, _WM_VSCROLL, (IntPtr)_SB_BOTTOM, (IntPtr)0);
+            SendMessage(Handle, _WM_VSCROLL, (IntPtr)_SB_BOTTOM, IntPtr.Zero);
         }
     }
 }

@@ -145,8 +145,7 @@ namespace VmsCommandline
 
         private void UpdateSelectedValue(int selectedValue, bool forceEvent)
         {
-            var selectedValueChanged = _selectedValue != selectedValue;
-            if (selectedValueChanged)
+            if (_selectedValue != selectedValue)
             {
                 _selectedValue = selectedValue;
 
