@@ -143,7 +143,7 @@ namespace VmsCommandline
 
                 _speed = speed;
                 Start(isMain, time);
-                UpdateStatus(speed < 0 ? Status.Rewinding : speed > 1 ? Status.FastForwarding : Status.Playing);
+                UpdateStatus(PlayingStatus());
             }
         }
 
@@ -194,8 +194,16 @@ namespace VmsCommandline
             if (_videoSource != null && _status == Status.Paused)
             {
                 _videoSource.Resume();
-                UpdateStatus(_speed < 0 ? Status.Rewinding : _speed > 1 ? Status.FastForwarding : Status.Playing);
+                UpdateStatus(PlayingStatus());
             }
+        }
+
+        /// <summary>
+        /// The status of running playback at _speed: below 0 rewinds, above 1 fast-forwards.
+        /// </summary>
+        private Status PlayingStatus()
+        {
+            return _speed < 0 ? Status.Rewinding : _speed > 1 ? Status.FastForwarding : Status.Playing;
         }
 
         private void VideoSourceStateUpdated(object sender, VideoSourceStateUpdatedEventArgs e)
